@@ -1,7 +1,4 @@
-using GooglePlayGames.BasicApi.Achievements;
 using GooglePlayGames.BasicApi.Events;
-using GooglePlayGames.OurUtils;
-using GooglePlayGames.Native.Cwrapper;
 using GooglePlayGames.Native.PInvoke;
 using UnityEngine;
 

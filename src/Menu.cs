@@ -4,8 +4,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 /*
 * This class implements the title menu.

@@ -1,18 +1,10 @@
 using GooglePlayGames.BasicApi.Events;
-using GooglePlayGames.BasicApi.Leaderboard;
 using GooglePlayGames.BasicApi.Multiplayer;
 using GooglePlayGames.Native;
-using GooglePlayGames.Native.Cwrapper;
 using GooglePlayGames.Native.PInvoke;
 using UnityEngine;
 
-using GooglePlayGames.OurUtils;
 using UnityEngine.SocialPlatforms;
-using Logger = GooglePlayGames.OurUtils.Logger;
-using GooglePlayGames.BasicApi.Quests;
-using GooglePlayGames.BasicApi.SavedGame;
-using C = GooglePlayGames.Native.Cwrapper.Common;
-using Achievement = GooglePlayGames.BasicApi.Achievement;
 
 namespace GooglePlayGames.BasicApi
 {

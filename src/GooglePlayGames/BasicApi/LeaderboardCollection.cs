@@ -1,17 +1,10 @@
 using GooglePlayGames.BasicApi.Events;
-using GooglePlayGames.BasicApi.Leaderboard;
 using GooglePlayGames.BasicApi.Multiplayer;
 using GooglePlayGames.Native;
-using GooglePlayGames.Native.Cwrapper;
 using GooglePlayGames.Native.PInvoke;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
-using GooglePlayGames.OurUtils;
-using Logger = GooglePlayGames.OurUtils.Logger;
-using GooglePlayGames.BasicApi.Quests;
-using GooglePlayGames.BasicApi.SavedGame;
-using C = GooglePlayGames.Native.Cwrapper.Common;
 
 namespace GooglePlayGames.BasicApi
 {

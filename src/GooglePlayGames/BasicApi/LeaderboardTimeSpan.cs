@@ -1,11 +1,6 @@
-using GooglePlayGames.BasicApi.Achievements;
 using GooglePlayGames.BasicApi.Events;
-using GooglePlayGames.BasicApi.Leaderboard;
 using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.BasicApi.Quests;
-using GooglePlayGames.BasicApi.SavedGame;
 using GooglePlayGames.Native;
-using GooglePlayGames.Native.Cwrapper;
 using GooglePlayGames.Native.PInvoke;
 using UnityEngine.SocialPlatforms;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GooglePlayGames.OurUtils;
 
 namespace GooglePlayGames.BasicApi
 {

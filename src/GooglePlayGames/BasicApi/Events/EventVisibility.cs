@@ -3,16 +3,8 @@ using GooglePlayGames.Native;
 using GooglePlayGames.Native.PInvoke;
 using UnityEngine;
 
-using GooglePlayGames.OurUtils;
 using UnityEngine.SocialPlatforms;
-using Logger = GooglePlayGames.OurUtils.Logger;
-using GooglePlayGames.BasicApi.SavedGame;
-using GooglePlayGames.BasicApi.Quests;
 using GooglePlayGames.BasicApi.Events;
-using GooglePlayGames.Native.Cwrapper;
-using C = GooglePlayGames.Native.Cwrapper.Common;
-using GooglePlayGames.Native.Cwrapper.Types;
-using Types = GooglePlayGames.Native.Cwrapper.Types;
 using GooglePlayGames.BasicApi;
 
 namespace GooglePlayGames.BasicApi.Events
