@@ -926,7 +926,7 @@ public class GameController : MonoBehaviour
 
 		StopCoroutine ("RevertSpeed");
 		StopCoroutine ("CheckSwipe");
-		StopCoroutine ("SpawnWaves");
+		StopCoroutine ("SpawnEnemies");
 
         preModifiedTimeScale = Time.timeScale;
 

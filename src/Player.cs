@@ -365,11 +365,12 @@ public class Player : MonoBehaviour
                 Destroy(coll.gameObject);
 
                 runnerPower = true;
-                // Time stacks, but each pickup also starts another coroutine; any copies already
-                // running each take off deltaTime, so the stacked time drains faster.
+                // Time stacks; the running countdown is stopped before a new one starts, so only one
+                // takes off deltaTime.
                 runnerPowerTime += 30f;
                 runnerPowerIcon.SetActive(true);
 
+                StopCoroutine("CheckRunnerPowerup");
                 StartCoroutine("CheckRunnerPowerup");
 
                 CheckActivePowerUps();
