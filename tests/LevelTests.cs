@@ -1,0 +1,188 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level's jobs, each reached the way a player reaches it.</summary>
+public class LevelTests : Play
+{
+    [Fact]
+    public void EnemyWaves()
+    {
+        Level(quiet: false);
+        Game.Wait(12);
+        GameObject[] enemies = Engine.Roots.Where(o => o.GetComponent<EnemyController>() is EnemyController e && !e.isObject).ToArray();
+        Assert.NotEmpty(enemies);
+        float spawnX = Camera.main.aspect * Camera.main.orthographicSize + 2;
+        Assert.All(enemies, e => Assert.InRange(e.transform.position.x, -100, spawnX - 0.1f));
+        Assert.All(enemies, e => Assert.InRange(e.transform.position.y, -1.6f, 4));
+    }
+
+    [Fact]
+    public void Props()
+    {
+        Level(quiet: false);
+        Game.Wait(30);
+        Assert.Contains(Engine.Roots, o => o.name == "Barrel(Clone)" || o.name == "Crate(Clone)");
+    }
+
+    [Fact]
+    public void Moving()
+    {
+        Level();
+        Game.Touch(0, TouchPhase.Began, 300, 900);
+        Game.Wait(1.5f);
+        Vector3 at = Hero.transform.position;
+        Assert.InRange(at.y, 3.33f - 0.2f, 3.33f + 0.2f);
+        Assert.InRange(at.x, -3.36f - 0.2f, -3.36f + 0.2f);
+        Assert.Equal(at.y - 0.6f, at.z, 3);
+
+        Game.Touch(0, TouchPhase.Moved, 300, 1080);
+        Game.Wait(1);
+        Assert.InRange(Hero.transform.position.y, 3.9f, 4.1f);
+        Game.Touch(0, TouchPhase.Ended, 300, 1080);
+        Game.Touch(1, TouchPhase.Began, 1700, 100);
+        Game.Wait(1);
+        Assert.InRange(Hero.transform.position.y, 3.9f, 4.1f);
+    }
+
+    [Fact]
+    public void Shooting()
+    {
+        Level();
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.1f);
+        Assert.Equal("9", Game.Text("pistolText"));
+        GameObject bullet = Clones("BulletPistol").Single();
+        Assert.InRange(bullet.transform.position.x, -3.2f, -2.4f);
+        Assert.Single(Clones("MuzzleFlash"));
+
+        Game.Click("Player.ShootSMGStart");
+        Game.Wait(0.45f);
+        Game.Click("Player.ShootSMGStop");
+        Game.Wait(0.5f);
+        Assert.Equal("25", Game.Text("smgText"));
+        Assert.Equal(5, Clones("BulletSMG").Length);
+
+        Game.Click("Player.ShootShotgun");
+        Assert.Equal("5", Game.Text("shotgunText"));
+        Assert.Single(Clones("ShotgunBlast"));
+
+        Hero.pistolAmmo = 0;
+        Game.Click("Player.ShootPistol");
+        Assert.True(Logged("Sound: noAmmo"));
+        Assert.Single(Clones("BulletPistol"));
+    }
+
+    [Fact]
+    public void EnemyHitsByBodyPart()
+    {
+        Level();
+        GameObject head = Spawn(Walker, -2, 0.6f);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.3f);
+        Assert.True(Animator(head).GetBool("deadHead"));
+        Assert.Equal("10", Game.Text("scoreText"));
+        Assert.Equal(1, GameController.totalKills);
+        Assert.Equal(1, Player.headshotsInARow);
+        Assert.False(head.GetComponent<CapsuleCollider2D>().enabled);
+
+        GameObject legs = Spawn(Walker, -2, 1.98f);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.3f);
+        Assert.Equal(20, legs.GetComponent<EnemyController>().health);
+        Assert.Equal(0, Player.headshotsInARow);
+        Assert.Equal(2, Clones("bloodSplat").Length);
+
+        GameObject body = Spawn(Walker, -3, 1);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.15f);
+        Assert.Equal(15, body.GetComponent<EnemyController>().health);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.15f);
+        Assert.True(Animator(body).GetBool("deadBody"));
+        Assert.Equal(2, GameController.totalKills);
+        Assert.Equal("30", Game.Text("scoreText"));
+    }
+
+    [Fact]
+    public void Fire()
+    {
+        Level();
+        GameObject walker = Spawn(Walker, 6, 1);
+        GameObject burning = Spawn(Burning, 6, 1.5f);
+        Game.Wait(1);
+        EnemyController caught = walker.GetComponent<EnemyController>();
+        Assert.True(caught.flaming);
+        Assert.Equal("EnemyFlaming", walker.tag);
+        Assert.InRange(caught.health, 19, 21);
+        Assert.InRange(burning.GetComponent<EnemyController>().health, 49, 51);
+        Game.Wait(2.5f);
+        Assert.True(Animator(walker).GetBool("deadBody"));
+        Assert.True(Logged("Analytics event: In Game / Action / Enemy Died From Fire Damage / 0"));
+        Assert.Equal("0", Game.Text("scoreText"));
+        Assert.Equal(0, GameController.totalKills);
+    }
+
+    [Fact]
+    public void CopsShoot()
+    {
+        Level();
+        Spawn(Controller.enemiesSpecial[0], 4, 1);
+        Spawn(Controller.enemiesSpecial[0], 4, 4);
+        EnemyController inTheWay = Spawn(Walker, 0, 4).GetComponent<EnemyController>();
+        Game.Wait(2.5f);
+        Assert.Equal(80, Hero.health);
+        Assert.True(Logged("Analytics event: In Game / Action / Hit With Enemy Bullet / 0"));
+        Assert.Equal(15, inTheWay.health);
+        Assert.Empty(Clones("EnemyBullet"));
+    }
+
+    [Fact]
+    public void ShootingProps()
+    {
+        Level();
+        GameObject barrel = Spawn(Controller.objects[0], -2.5f, 1);
+        EnemyController swat = Spawn(Controller.enemiesSpecial[3], -1.8f, 1.5f).GetComponent<EnemyController>();
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.3f);
+        Assert.Equal("destroyedBarrel", barrel.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(1, barrel.transform.childCount);
+        Assert.Equal("Explosion(Clone)", barrel.transform.GetChild(0).gameObject.name);
+        Assert.False(barrel.GetComponent<CapsuleCollider2D>().enabled);
+        Assert.True(swat.flaming);
+        Assert.Single(Clones("ObjectHit"));
+
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.3f);
+        Assert.Equal(1, barrel.transform.childCount);
+        Assert.Single(Game.Log, "Analytics event: In Game / Action / Barrel Exploded / 0");
+        Assert.Single(Clones("ObjectHit"));
+
+        GameObject crate = Spawn(Controller.objects[1], -3.5f, 1);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.2f);
+        Assert.Equal(2, Clones("ObjectHit").Length);
+        Assert.True(Logged("Sound: objectHit"));
+        Assert.True(crate.GetComponent<BoxCollider2D>().enabled);
+    }
+
+    [Fact]
+    public void Melee()
+    {
+        Level();
+        EnemyController enemy = Spawn(Walker, -3.9f, 1).GetComponent<EnemyController>();
+        Game.Wait(0.2f);
+        Assert.Equal("GET READY", Game.Text("MeleeText"));
+        Assert.True(Time.timeScale < 1);
+        (float dx, float dy) = Arrow();
+        Assert.Equal(0.1f, Time.timeScale, 3);
+        Swipe(dx, dy);
+        Assert.Equal("NICE", Game.Text("MeleeText"));
+        Assert.True(Animator(enemy.gameObject).GetBool("deadBody"));
+        Assert.Equal(1, GameController.totalMeleeKills);
+        Assert.DoesNotContain(Engine.Roots, o => o.name.StartsWith("Arrow"));
+        Game.Wait(1);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(100, Hero.health);
+    }
+}
