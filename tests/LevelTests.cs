@@ -185,4 +185,205 @@ public class LevelTests : Play
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(100, Hero.health);
     }
+
+    [Fact]
+    public void Pickups()
+    {
+        Level();
+        Spawn(Drops.pistolAmmoRandom, -5, 1);
+        Game.Wait(0.1f);
+        Assert.InRange(Hero.pistolAmmo, 11, 15);
+        Assert.Empty(Clones("PistolAmmo"));
+        Assert.True(Logged("Analytics event: In Game / Action / Picked up Pistol Ammo / 0"));
+
+        foreach (GameObject special in Controller.enemiesSpecial)
+            Spawn(special.GetComponent<EnemyController>().powerup, -5, 1);
+        Game.Wait(0.1f);
+        Assert.True(Hero.policePower && Hero.policePowerIcon.activeSelf);
+        Assert.Equal("x10", Game.Text("policePowerText"));
+        Assert.Equal(4.5f, TouchControl.speed);
+        Assert.StartsWith("29.9", Game.Text("runnerPowerText"));
+        Assert.True(Hero.firemanPowerHealthBar.activeSelf && Hero.swatPowerHealthBar.activeSelf);
+    }
+
+    [Fact]
+    public void PlayerDamageAndDeath()
+    {
+        Level();
+        Transform bullet = Controller.enemiesSpecial[0].GetComponent<EnemyController>().enemyBullet;
+        Spawn(bullet, -5, 1.75f);
+        Game.Wait(0.05f);
+        Assert.Equal(70, Hero.health);
+        Assert.Equal(0.28f, Hero.healthBar.transform.localScale.x, 3);
+        Assert.Equal(0.3f, Hero.healthBar.GetComponent<SpriteRenderer>().color.r, 3);
+        for (int hit = 0; hit < 3; hit++)
+        {
+            Spawn(bullet, -5, 1.75f);
+            Game.Wait(0.05f);
+        }
+        Assert.True(Player.playerDead);
+        Assert.True(Animator(Hero.gameObject).GetBool("deadHead"));
+        Assert.Equal(1, Player.playerDeathCount);
+        Assert.Equal(0, Hero.healthBar.transform.localScale.x);
+        Game.Wait(2.9f);
+        Assert.False(Controller.gameOverPanel.activeSelf);
+        Assert.True(Hero.transform.position.x < -8);
+        Game.Wait(0.2f);
+        Assert.True(Controller.gameOverPanel.activeSelf);
+    }
+
+    [Fact]
+    public void ComboAndScore()
+    {
+        Level();
+        Spawn(Walker, -2, 0.6f);
+        Spawn(Walker, -1, 0.6f);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.15f);
+        Assert.Equal("10", Game.Text("scoreText"));
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.25f);
+        Assert.Equal("30", Game.Text("scoreText"));
+        Assert.Equal("2x\nCOMBO", Game.Text("comboText"));
+        Game.Wait(5);
+        Assert.Equal("0x\nCOMBO", Game.Text("comboText"));
+    }
+
+    [Fact]
+    public void Pause()
+    {
+        Level();
+        GameObject walker = Spawn(Walker, 6, 1);
+        Game.Key(KeyCode.Escape);
+        Game.Wait(0.5f);
+        Assert.True(Controller.pausePanel.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        float x = walker.transform.position.x;
+        Game.Wait(0.5f);
+        Assert.Equal(x, walker.transform.position.x);
+        Game.Click("GameController.Resume");
+        Assert.False(Controller.pausePanel.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+
+        walker.transform.position = new Vector3(-3.9f, 1, 1);
+        WaitUntil(() => Time.timeScale < 0.5f);
+        float slowed = Time.timeScale;
+        Game.Key(KeyCode.Menu);
+        Game.Wait(Game.FrameSeconds);
+        Assert.Equal(0, Time.timeScale);
+        Game.Click("GameController.Resume");
+        Assert.Equal(slowed, Time.timeScale);
+        Game.Key(KeyCode.Menu);
+        Game.Wait(Game.FrameSeconds);
+        Game.Key(KeyCode.Escape);
+        Game.Wait(Game.FrameSeconds);
+        Assert.True(Game.Quit);
+    }
+
+    [Fact]
+    public void GameOver()
+    {
+        Level();
+        Game.Wait(2);
+        Game.Click("Player.DiedFromEdge");
+        Game.Wait(0.6f);
+        Assert.True(Controller.gameOverPanel.activeSelf);
+        Assert.Equal("SCORE: 0\nTOTAL KILLS: 0\nMELEE KILLS: 0\nMAX COMBO: 0\nTIME SURVIVED: 00:02", Game.Text("statText"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("Score Submitted to Leaderboard.", Game.Text("gpsStatusText"));
+        Game.Click("GameController.ShowLeaderboard");
+        Assert.Equal(5, Game.Log.Count(l => l.StartsWith("  YOUR_LEADERBOARD_ID_HIGHEST_")));
+
+        Game.Click("GameController.NextPanel");
+        Assert.False(Controller.gameOverStatPanel.activeSelf);
+        Assert.True(Controller.gameOverButtonPanel.activeSelf);
+        Game.Click("GameController.GPSSettingsButton");
+        Assert.True(Controller.gpsPanel.activeSelf);
+        Game.Click("GameController.GPSSettingsButton");
+        Assert.False(Controller.gpsPanel.activeSelf);
+
+        Game.Click("GameController.Restart");
+        Game.Wait(0.1f);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Player.playerDead);
+        Assert.False(Controller.gameOverPanel.activeSelf);
+        Game.Click("GameController.MainMenu");
+        Game.Wait(0.1f);
+        Assert.NotNull(Get<Menu>());
+    }
+
+    [Fact]
+    public void MuteInLevel()
+    {
+        Level();
+        Game.Click("GameController.MuteAudio");
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Equal(1, PlayerPrefs.GetInt("mutekey"));
+        Assert.True(Controller.unMuteBtn.activeSelf && !Controller.muteBtn.activeSelf);
+        Game.Click("GameController.MainMenu");
+        Game.Wait(0.1f);
+        Assert.True(Get<Menu>().unMuteBtn.activeSelf);
+        Assert.Equal(0, AudioListener.volume);
+    }
+
+    [Fact]
+    public void Achievements()
+    {
+        Level();
+        Spawn(Controller.enemiesSpecial[0].GetComponent<EnemyController>().powerup, -5, 1);
+        Spawn(Controller.enemiesSpecial[2].GetComponent<EnemyController>().powerup, -5, 1);
+        Game.Wait(180);
+        Game.Click("GameController.ShowAchievements");
+        Assert.True(Logged("  YOUR_ACHIEVEMENT_ID_STAMPEDE_I: 1"));
+        Assert.True(Logged("  ACHIEVEMENT_ID_POLICE_POWERUP: 1"));
+        Assert.True(Logged("  ACHIEVEMENT_ID_TWO_POWERUPS: 100"));
+        Assert.True(Logged("  ACHIEVEMENT_ID_IDLE_TIMER: 100"));
+        Assert.True(Logged("Analytics event: In Game / Action / Picked up Runner Power Up / 0"));
+        Assert.True(Logged("Analytics event: In Game / Clicked Button / Show Achievements / 0"));
+    }
+
+    [Fact]
+    public void Ads()
+    {
+        Level();
+        Player.playerDeathCount = 1;
+        Game.Click("Player.DiedFromEdge");
+        Game.Wait(0.6f);
+        Assert.True(Logged("Ad: full-screen"));
+    }
+
+    [Fact]
+    public void Effects()
+    {
+        Level();
+        Assert.Equal(-Camera.main.aspect * 5 + 1, GameObject.Find("LeftHUD").transform.position.x, 3);
+        Assert.Equal(Camera.main.aspect * 5 - 1, GameObject.Find("RightHUD").transform.position.x, 3);
+        Game.Click("Player.ShootPistol");
+        Game.Wait(0.1f);
+        Assert.InRange(Clones("MuzzleFlash")[0].GetComponent<SpriteRenderer>().color.a, 0.45f, 0.55f);
+        GameObject glowing = Spawn(Controller.enemiesSpecial[0].GetComponent<EnemyController>().powerup, 6, 3);
+        Game.Wait(0.5f);
+        float scale = glowing.transform.localScale.x;
+        Game.Wait(0.3f);
+        Assert.NotEqual(scale, glowing.transform.localScale.x);
+        Assert.InRange(glowing.transform.localScale.x, 0, 0.5f);
+    }
+
+    [Fact]
+    public void SoundControllerKeepsItsOwnMute()
+    {
+        Launch();
+        PlayerPrefs.SetInt("0", 1);
+        Game.Start("Menu");
+        Game.Wait(0.05f);
+        Assert.True(SoundController.muted);
+        Assert.Equal(0, AudioListener.volume);
+        Game.Click("Menu.StartGame");
+        Game.Wait(0.1f);
+        Assert.NotNull(GameObject.Find("SoundController"));
+        Game.Click("SoundController.MuteAudio");
+        Assert.False(SoundController.muted);
+        Assert.Equal(1, AudioListener.volume);
+        Assert.Equal(0, PlayerPrefs.GetInt("0"));
+    }
 }
