@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -123,6 +124,14 @@ public static class Scenes
             Enemy("Runner", "Enemy", 3, 20, 20, e => { e.isRunner = true; e.powerup = Pickup("RunnerPowerup", true); }),
             Enemy("Swat", "Enemy", 1.5f, 80, 20, e => { e.isSwat = true; e.powerup = Pickup("SwatPowerup", true); }),
         };
+        Transform pistolAmmo = Pickup("PistolAmmo", false), smgAmmo = Pickup("SMGAmmo", false), shotgunAmmo = Pickup("ShotgunAmmo", false);
+        foreach (GameObject enemy in controller.enemiesStandard.Concat(controller.enemiesSpecial))
+        {
+            EnemyController drops = enemy.GetComponent<EnemyController>();
+            drops.pistolAmmoRandom = pistolAmmo;
+            drops.smgAmmoRandom = smgAmmo;
+            drops.shotgunAmmoRandom = shotgunAmmo;
+        }
         controller.objects = new[] { Prop("Barrel", true), Prop("Crate", false) };
         controller.arrowRight = Engine.Prefab(Sprite("ArrowRight")).transform;
         controller.arrowLeft = Engine.Prefab(Sprite("ArrowLeft")).transform;
@@ -215,9 +224,6 @@ public static class Scenes
             zone.explosionHitDamage = 20;
             zone.bloodSplat = blood.transform;
         }
-        controller.pistolAmmoRandom = Pickup("PistolAmmo", false);
-        controller.smgAmmoRandom = Pickup("SMGAmmo", false);
-        controller.shotgunAmmoRandom = Pickup("ShotgunAmmo", false);
         controller.copSound = Clips("cop")[0];
         controller.firemanSound = Clips("fireman")[0];
         controller.runnerSound = Clips("runner")[0];

@@ -268,15 +268,12 @@ public class LevelTests : Play
         walker.transform.position = new Vector3(-3.9f, 1, 1);
         WaitUntil(() => Time.timeScale < 0.5f);
         float slowed = Time.timeScale;
-        Game.Key(KeyCode.Menu);
-        Game.Wait(Game.FrameSeconds);
+        Press(KeyCode.Menu);
         Assert.Equal(0, Time.timeScale);
         Game.Click("GameController.Resume");
         Assert.Equal(slowed, Time.timeScale);
-        Game.Key(KeyCode.Menu);
-        Game.Wait(Game.FrameSeconds);
-        Game.Key(KeyCode.Escape);
-        Game.Wait(Game.FrameSeconds);
+        Press(KeyCode.Menu);
+        Press(KeyCode.Escape);
         Assert.True(Game.Quit);
     }
 

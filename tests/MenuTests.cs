@@ -72,12 +72,10 @@ public class MenuTests : Play
         Assert.False(panel.activeSelf);
 
         Game.Click("Menu.GPSPanel");
-        Game.Key(KeyCode.Escape);
-        Game.Wait(Game.FrameSeconds);
+        Press(KeyCode.Escape);
         Assert.False(panel.activeSelf);
         Assert.False(Game.Quit);
-        Game.Key(KeyCode.Escape);
-        Game.Wait(Game.FrameSeconds);
+        Press(KeyCode.Escape);
         Assert.True(Game.Quit);
     }
 

@@ -55,6 +55,13 @@ public abstract class Play
         Assert.True(condition());
     }
 
+    /// <summary>Releases the key and runs the frame that reads it.</summary>
+    protected static void Press(KeyCode key)
+    {
+        Game.Key(key);
+        Game.Wait(Game.FrameSeconds);
+    }
+
     /// <summary>A one-finger swipe on the right half of the screen.</summary>
     protected static void Swipe(float dx, float dy)
     {

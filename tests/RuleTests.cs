@@ -209,8 +209,7 @@ public class RuleTests : Play
         Game.Wait(Game.FrameSeconds);
         Assert.Equal("Login or score submission failed. Check your connection.", Game.Text("gpsStatusText"));
 
-        Game.Key(KeyCode.Escape);
-        Game.Wait(Game.FrameSeconds);
+        Press(KeyCode.Escape);
         Assert.True(Game.Quit);
 
         Level(quiet: false);
