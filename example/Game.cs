@@ -26,7 +26,7 @@ public class Game
 
     public bool Quit => Engine.QuitRequested;
 
-    /// <summary>A fresh launch at that scene: the world, the clock and the input are cleared.</summary>
+    /// <summary>A fresh launch at that scene (the world, the clock and the input are cleared) and its first frame.</summary>
     public void Start(string scene)
     {
         Log.Clear();
@@ -34,6 +34,7 @@ public class Game
         keys.Clear();
         Engine.Output = Write;
         Engine.Start(scene);
+        Wait(FrameSeconds);
     }
 
     /// <summary>Runs frames at 60 a second for that long, or until the game quits.</summary>

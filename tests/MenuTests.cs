@@ -13,7 +13,6 @@ public class MenuTests : Play
     {
         Environment("Ann");
         Game.Start("Menu");
-        Game.Wait(Game.FrameSeconds);
         Assert.Equal("Logging in...", Game.Text("loginText"));
         Game.Wait(0.5f);
         Assert.Equal("Welcome Ann", Game.Text("loginText"));

@@ -67,16 +67,11 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>The object and its children leave the scene at the end of the frame.</summary>
-        public static void Destroy(Object obj)
-        {
-            Engine.destroys.Add(obj as GameObject ?? ((Component)obj).gameObject);
-        }
+        /// <summary>The game object and its children leave the scene at the end of the frame.</summary>
+        public static void Destroy(Object obj) => Engine.destroys.Add((GameObject)obj);
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            Engine.kept.Add((target as GameObject ?? ((Component)target).gameObject).transform.root.gameObject);
-        }
+        /// <summary>The game object's root stays when another scene loads.</summary>
+        public static void DontDestroyOnLoad(Object target) => Engine.kept.Add(((GameObject)target).transform.root.gameObject);
 
         public static Object FindObjectOfType(Type type)
         {
@@ -124,7 +119,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
