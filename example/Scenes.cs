@@ -105,7 +105,7 @@ public static class Scenes
 
         GameController controller = Make("GameController").AddComponent<GameController>();
         controller.maxEnemyCount = 3;
-        controller.enemyStartWait = 2;
+        controller.enemyStartWait = 5;
         controller.enemySpawnWait = 1.5f;
         controller.enemyWaveWait = 4;
         controller.objectStartWait = 4;
