@@ -83,8 +83,7 @@ public class Game
     }
 
     /// <summary>The text of the label on the object of that name, shown or not.</summary>
-    public string Text(string objectName) =>
-        Engine.SceneObjects().Where(o => o.name == objectName).Select(o => o.GetComponent<Text>()).First(t => t != null).text;
+    public string Text(string objectName) => Find<Text>(objectName).text;
 
     /// <summary>The component on the first object of that name in the scene, shown or not.</summary>
     public T Find<T>(string objectName) =>

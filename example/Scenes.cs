@@ -83,17 +83,11 @@ public static class Scenes
         player.flamedSound = Clips("flamed")[0];
         player.hitSounds = Clips("playerHit");
 
-        Transform left = Make("LeftHUD", y: 4.5f).transform;
-        ScreenSidePositioner leftSide = left.gameObject.AddComponent<ScreenSidePositioner>();
-        leftSide.screenLeft = true;
-        leftSide.xOffset = 1;
+        Transform left = HudAnchor("LeftHUD", true);
         player.pistolText = Label("pistolText", left);
         player.smgText = Label("smgText", left);
         player.shotgunText = Label("shotgunText", left);
-        Transform right = Make("RightHUD", y: 4.5f).transform;
-        ScreenSidePositioner rightSide = right.gameObject.AddComponent<ScreenSidePositioner>();
-        rightSide.screenRight = true;
-        rightSide.xOffset = -1;
+        Transform right = HudAnchor("RightHUD", false);
         player.policePowerIcon = Make("policePowerIcon", right, active: false);
         player.policePowerText = Label("policePowerText", right);
         player.runnerPowerIcon = Make("runnerPowerIcon", right, active: false);
@@ -166,6 +160,16 @@ public static class Scenes
         camera.transform.position = new Vector3(0, 0, -10);
         camera.AddComponent<Camera>().orthographicSize = 5;
         return camera;
+    }
+
+    /// <summary>A HUD anchor pinned one unit inside the view's left or right edge.</summary>
+    static Transform HudAnchor(string name, bool screenLeft)
+    {
+        ScreenSidePositioner side = Make(name, y: 4.5f).AddComponent<ScreenSidePositioner>();
+        side.screenLeft = screenLeft;
+        side.screenRight = !screenLeft;
+        side.xOffset = screenLeft ? 1 : -1;
+        return side.transform;
     }
 
     static void PlayerZone(GameObject player, string part, int bulletDamage)

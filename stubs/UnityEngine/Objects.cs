@@ -23,7 +23,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<Object, Object>();
             var made = new List<Component>();
             GameObject copy = CloneTree(source, map, made);
             foreach (Component component in made)
