@@ -190,6 +190,9 @@ public class GameController : MonoBehaviour
             gpsButton.interactable = false;
         }
 
+        // Requires an object named GAv4 with a GoogleAnalyticsV4 component in the scene.
+        googleAnalytics = GameObject.Find("GAv4").GetComponent(typeof(GoogleAnalyticsV4)) as GoogleAnalyticsV4;
+
         // A stored 1 means muted. muted is set false first because MuteAudio toggles, so this call
         // turns sound off.
         if(PlayerPrefs.HasKey(mutedKey))
@@ -201,8 +204,6 @@ public class GameController : MonoBehaviour
             }
         }
 
-        // Requires an object named GAv4 with a GoogleAnalyticsV4 component in the scene.
-        googleAnalytics = GameObject.Find("GAv4").GetComponent(typeof(GoogleAnalyticsV4)) as GoogleAnalyticsV4;
         googleAnalytics.LogScreen("In Game");
 
         // Each game started adds one step to all three tiers.

@@ -58,6 +58,10 @@ public class Menu : MonoBehaviour {
 
 		currentInstructionsPanel = 1;
 		
+		// Needs a scene object named "GAv4" carrying GoogleAnalyticsV4; without it this line
+		// throws and the main menu screen is not logged.
+		googleAnalytics = GameObject.Find("GAv4").GetComponent(typeof(GoogleAnalyticsV4)) as GoogleAnalyticsV4;
+
 		// A stored 1 means the player muted last session; a missing key or 0 leaves audio on.
 		if (PlayerPrefs.HasKey(mutedKey) && PlayerPrefs.GetInt(mutedKey) == 1) {
 			// Cleared first because MuteAudio toggles: starting from false makes it take the mute
@@ -66,9 +70,6 @@ public class Menu : MonoBehaviour {
 			MuteAudio();
 		}
 		
-		// Needs a scene object named "GAv4" carrying GoogleAnalyticsV4; without it this line
-		// throws and the main menu screen is not logged.
-		googleAnalytics = GameObject.Find("GAv4").GetComponent(typeof(GoogleAnalyticsV4)) as GoogleAnalyticsV4;
         googleAnalytics.LogScreen("Main Menu");
 	}
 

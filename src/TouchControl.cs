@@ -31,7 +31,7 @@ public class TouchControl : MonoBehaviour
         {
             foreach (Touch touch in Input.touches)
             {
-                Vector2 position = Input.touches[0].position;
+                Vector2 position = touch.position;
                 if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved)
                 {
                     // This object needs its own Camera component; its near clip plane is the depth

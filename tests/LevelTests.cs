@@ -29,18 +29,19 @@ public class LevelTests : Play
     public void Moving()
     {
         Level();
-        Game.Touch(0, TouchPhase.Began, 300, 900);
+        Game.Touch(0, TouchPhase.Began, 1500, 540);
+        Game.Touch(1, TouchPhase.Began, 300, 900);
         Game.Wait(1.5f);
         Vector3 at = Hero.transform.position;
         Assert.InRange(at.y, 3.33f - 0.2f, 3.33f + 0.2f);
         Assert.InRange(at.x, -3.36f - 0.2f, -3.36f + 0.2f);
         Assert.Equal(at.y - 0.6f, at.z, 3);
 
-        Game.Touch(0, TouchPhase.Moved, 300, 1080);
+        Game.Touch(1, TouchPhase.Moved, 300, 1080);
         Game.Wait(1);
         Assert.InRange(Hero.transform.position.y, 3.9f, 4.1f);
-        Game.Touch(0, TouchPhase.Ended, 300, 1080);
-        Game.Touch(1, TouchPhase.Began, 1700, 100);
+        Game.Touch(1, TouchPhase.Ended, 300, 1080);
+        Game.Touch(2, TouchPhase.Began, 1700, 100);
         Game.Wait(1);
         Assert.InRange(Hero.transform.position.y, 3.9f, 4.1f);
     }
@@ -317,6 +318,11 @@ public class LevelTests : Play
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(1, PlayerPrefs.GetInt("mutekey"));
         Assert.True(Controller.unMuteBtn.activeSelf && !Controller.muteBtn.activeSelf);
+        Game.Click("GameController.Restart");
+        Game.Wait(0.1f);
+        Assert.True(Controller.unMuteBtn.activeSelf);
+        Assert.DoesNotContain(Game.Log, line => line.StartsWith("Exception:"));
+        Assert.Equal(2, Game.Log.Count(line => line == "Analytics screen: In Game"));
         Game.Click("GameController.MainMenu");
         Game.Wait(0.1f);
         Assert.True(Get<Menu>().unMuteBtn.activeSelf);

@@ -123,6 +123,8 @@ public class MenuTests : Play
         Game.Wait(Game.FrameSeconds);
         Assert.Equal(0, AudioListener.volume);
         Assert.True(Get<Menu>().unMuteBtn.activeSelf);
+        Assert.DoesNotContain(Game.Log, line => line.StartsWith("Exception:"));
+        Assert.True(Logged("Analytics screen: Main Menu"));
         Game.Click("Menu.MuteAudio");
         Assert.Equal(1, AudioListener.volume);
         Assert.Equal(0, PlayerPrefs.GetInt("mutekey"));
