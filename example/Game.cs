@@ -60,12 +60,12 @@ public class Game
     /// <summary>The key is released on the next frame.</summary>
     public void Key(KeyCode key) => keys.Add(key);
 
-    /// <summary>Calls Type.Method on the first active component of that type, as a button's OnClick does.</summary>
+    /// <summary>Calls Type.Method (one that takes no arguments) on the first active component of that type, as a button's OnClick does.</summary>
     public void Click(string typeAndMethod)
     {
         string[] parts = typeAndMethod.Split('.');
         Type type = typeof(Menu).Assembly.GetType(parts[0]);
-        MethodInfo method = type?.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+        MethodInfo method = type?.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, null, Type.EmptyTypes, null);
         object target = method == null || method.IsStatic ? null : UnityEngine.Object.FindObjectOfType(type);
         if (method == null || (!method.IsStatic && target == null))
         {

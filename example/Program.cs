@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,7 @@ public static class Program
     public static void Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        PlayerPrefs.KeepIn(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SurvivalShooter", "PlayerPrefs.txt"));
         var game = new Game(Console.WriteLine);
         game.Start(args.Length > 0 ? args[0] : "Menu");
         string line;

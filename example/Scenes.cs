@@ -74,6 +74,7 @@ public static class Scenes
         GameObject blast = Make("ShotgunBlast");
         Trigger(Make("ShotgunClose", blast.transform, 0.5f), "ShotgunClose", 1.2f, 1.4f);
         Trigger(Make("ShotgunFar", blast.transform, 2), "ShotgunFar", 2, 2);
+        blast.AddComponent<AnimationEnd>().seconds = 0.2f;
         player.shotgunBlast = Engine.Prefab(blast).transform;
         player.muzzleFlash = Fading("MuzzleFlash", 5).transform;
         player.pistolSounds = Clips("pistol");
@@ -258,6 +259,7 @@ public static class Scenes
             controller.explosionSound = Clips("explosion")[0];
             GameObject explosion = Sprite("Explosion");
             Trigger(explosion, "Explosion", 2.4f, 2.4f);
+            explosion.AddComponent<AnimationEnd>().seconds = 0.5f;
             controller.explosion = Engine.Prefab(explosion).transform;
         }
         return Engine.Prefab(prop);

@@ -67,6 +67,10 @@ public class LevelTests : Play
         Game.Click("Player.ShootShotgun");
         Assert.Equal("5", Game.Text("shotgunText"));
         Assert.Single(Clones("ShotgunBlast"));
+        Game.Wait(1);
+        EnemyController late = Spawn(Walker, -2.5f, 1).GetComponent<EnemyController>();
+        Game.Wait(0.1f);
+        Assert.Equal(Drops.health, late.health);
 
         Hero.pistolAmmo = 0;
         Game.Click("Player.ShootPistol");
@@ -231,6 +235,16 @@ public class LevelTests : Play
         Assert.True(Hero.transform.position.x < -8);
         Game.Wait(0.2f);
         Assert.True(Controller.gameOverPanel.activeSelf);
+
+        Game.Click("GameController.Restart");
+        Game.Wait(0.1f);
+        Hero.health = 10;
+        Spawn(Burning, -5, 1).GetComponent<EnemyController>().speed = 0;
+        WaitUntil(() => Player.playerDead);
+        Assert.Equal(2, Player.playerDeathCount);
+        Game.Click("GameController.Restart");
+        Game.Wait(0.1f);
+        Assert.Equal(2, Player.playerDeathCount);
     }
 
     [Fact]

@@ -28,7 +28,11 @@ public abstract class Play
         Launch(player);
         Game.Click("Menu.StartGame");
         Game.Wait(Game.FrameSeconds);
-        if (quiet) Controller.enemyStartWait = Controller.objectStartWait = 1000;
+        if (quiet)
+        {
+            Controller.StopCoroutine("SpawnEnemies");
+            Controller.StopCoroutine("SpawnObjects");
+        }
         Game.Wait(0.05f);
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop: the host registers scene builders and runs frames; each frame
-// takes input, runs Awake/Start of new behaviours, physics, Update, coroutines, destroys and a pending
-// scene load (Start before physics, as in Unity, so no contact reaches a behaviour before its Start).
+// first does a scene load asked for in the last frame or between frames (as in Unity, before the next
+// frame's physics), then takes input, runs Awake/Start of new behaviours, physics, Update, coroutines
+// and destroys (Start before physics, as in Unity, so no contact reaches a behaviour before its Start).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +56,7 @@ namespace UnityEngine
         /// <summary>One frame of the given length with this frame's touches and released keys.</summary>
         public static void Frame(float seconds, Touch[] touches, KeyCode[] keysUp)
         {
+            if (pendingScene != null) Load(pendingScene);
             frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -93,7 +95,6 @@ namespace UnityEngine
                 MarkDestroyed(gone);
             }
             destroys.Clear();
-            if (pendingScene != null) Load(pendingScene);
         }
 
         internal static void Later(Action action) => later.Add(action);

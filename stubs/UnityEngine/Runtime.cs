@@ -2,6 +2,7 @@
 // animators, audio, PlayerPrefs, vibration, quitting and the log.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -94,14 +95,43 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in memory for the life of the process, as on the device between launches.</summary>
+    /// <summary>Kept in memory, and in the file the host names at its start, as a device keeps them.</summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        static string file;
+
+        /// <summary>The host's start: reads the prefs from that file and writes them there on each change.</summary>
+        public static void KeepIn(string path)
+        {
+            file = path;
+            ints.Clear();
+            if (!File.Exists(path)) return;
+            foreach (string[] pair in File.ReadAllLines(path).Select(line => line.Split('\t')))
+                ints[pair[0]] = int.Parse(pair[1]);
+        }
 
         public static bool HasKey(string key) => ints.ContainsKey(key);
         public static int GetInt(string key) => ints.TryGetValue(key, out int value) ? value : 0;
-        public static void SetInt(string key, int value) => ints[key] = value;
-        public static void DeleteAll() => ints.Clear();
+
+        public static void SetInt(string key, int value)
+        {
+            ints[key] = value;
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            ints.Clear();
+            Save();
+        }
+
+        static void Save()
+        {
+            if (file == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllLines(file, ints.Select(pair => pair.Key + "\t" + pair.Value));
+        }
     }
 
     public static class Handheld
