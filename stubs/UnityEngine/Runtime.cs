@@ -94,7 +94,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in memory for the life of the process, as on the device between launches.</summary>
     /// <summary>Kept in memory, and in the file the host names at its start, as a device keeps them.</summary>
     public static class PlayerPrefs
     {

@@ -1,5 +1,5 @@
-// Stand-in for Unity's scene loading (UnityEngine.SceneManagement): the load happens at the end of the
-// frame, through the builder the host registered under that name.
+// Stand-in for Unity's scene loading (UnityEngine.SceneManagement): the load happens at the start of the
+// next frame, through the builder the host registered under that name.
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single }
