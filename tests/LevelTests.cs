@@ -329,18 +329,15 @@ public class LevelTests : Play
     {
         Level();
         Game.Click("GameController.MuteAudio");
-        Assert.Equal(0, AudioListener.volume);
-        Assert.Equal(1, PlayerPrefs.GetInt("mutekey"));
-        Assert.True(Controller.unMuteBtn.activeSelf && !Controller.muteBtn.activeSelf);
+        AssertMuted(Controller.muteBtn, Controller.unMuteBtn);
         Game.Click("GameController.Restart");
         Game.Wait(0.1f);
-        Assert.True(Controller.unMuteBtn.activeSelf);
+        AssertMuted(Controller.muteBtn, Controller.unMuteBtn);
         Assert.DoesNotContain(Game.Log, line => line.StartsWith("Exception:"));
         Assert.Equal(2, Game.Log.Count(line => line == "Analytics screen: In Game"));
         Game.Click("GameController.MainMenu");
         Game.Wait(0.1f);
-        Assert.True(Get<Menu>().unMuteBtn.activeSelf);
-        Assert.Equal(0, AudioListener.volume);
+        AssertMuted(Get<Menu>().muteBtn, Get<Menu>().unMuteBtn);
     }
 
     [Fact]

@@ -114,15 +114,11 @@ public class MenuTests : Play
     {
         Launch();
         Game.Click("Menu.MuteAudio");
-        Assert.Equal(0, AudioListener.volume);
-        Assert.Equal(1, PlayerPrefs.GetInt("mutekey"));
-        Assert.False(Get<Menu>().muteBtn.activeSelf);
-        Assert.True(Get<Menu>().unMuteBtn.activeSelf);
+        AssertMuted(Get<Menu>().muteBtn, Get<Menu>().unMuteBtn);
 
         Game.Start("Menu");
         Game.Wait(Game.FrameSeconds);
-        Assert.Equal(0, AudioListener.volume);
-        Assert.True(Get<Menu>().unMuteBtn.activeSelf);
+        AssertMuted(Get<Menu>().muteBtn, Get<Menu>().unMuteBtn);
         Assert.DoesNotContain(Game.Log, line => line.StartsWith("Exception:"));
         Assert.True(Logged("Analytics screen: Main Menu"));
         Game.Click("Menu.MuteAudio");

@@ -84,4 +84,12 @@ public abstract class Play
     }
 
     protected static Animator Animator(GameObject o) => o.GetComponent<Animator>();
+
+    /// <summary>Sound is off, kept under "mutekey", and the unmute button shows in place of mute.</summary>
+    protected static void AssertMuted(GameObject muteBtn, GameObject unMuteBtn)
+    {
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Equal(1, PlayerPrefs.GetInt("mutekey"));
+        Assert.True(unMuteBtn.activeSelf && !muteBtn.activeSelf);
+    }
 }
