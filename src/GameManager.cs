@@ -66,27 +66,28 @@ public class GameManager : MonoBehaviour
         int horizontal = 0;
         int vertical = 0;
 
-        // Only the second finger (index 1) counts as a swipe, so one finger alone never registers.
-        if (Input.touchCount > 1)
+        // The last touch counts as the swipe: a lone finger, or the second while another is held.
+        if (Input.touchCount > 0)
         {
             #region swiping
 
 
             if (timerActive)
             {
-                Touch myTouch = Input.touches[1];
+                Touch myTouch = Input.touches[Input.touchCount - 1];
 
                 if (myTouch.phase == TouchPhase.Began)
                 {
                     touchOrigin = myTouch.position;
                 }
-                else if (myTouch.phase == TouchPhase.Ended)
+                else if (myTouch.phase == TouchPhase.Ended && touchOrigin.x >= 0)
                 {
                     Vector2 touchEnd = myTouch.position;
                     float x = touchEnd.x - touchOrigin.x;
                     float y = touchEnd.y - touchOrigin.y;
 
-                    // An x of -1 matches the initial -Vector2.one value of touchOrigin.
+                    // An x of -1 matches the initial -Vector2.one value of touchOrigin, so a held
+                    // finger that lifts after the swipe is not read as another.
                     touchOrigin.x = -1;
 
                     // The larger axis wins and ties go to vertical. A move of dx 30, dy -50 gives

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The swipe trainer (GameManager scene): swipes are read from a second finger.</summary>
+/// <summary>The swipe trainer (GameManager scene): a swipe is read from one finger, or from a second one while another is held.</summary>
 public class TrainerTests : Play
 {
     static (float dx, float dy) Asked() => Game.Text("text") switch
@@ -33,6 +33,11 @@ public class TrainerTests : Play
         Assert.Equal("SUCCESS", Game.Text("text"));
         Game.Wait(1);
         Assert.Contains(Game.Text("text"), new[] { "Right", "Left", "Up", "Down" });
+
+        (dx, dy) = Asked();
+        Swipe(dx, dy);
+        Assert.Equal("SUCCESS", Game.Text("text"));
+        Game.Wait(1.1f);
 
         (dx, dy) = Asked();
         SecondFingerSwipe(-dx, -dy);
