@@ -355,7 +355,7 @@ public class GameController : MonoBehaviour
 
         if (Input.GetKeyUp(KeyCode.Menu))
         {
-            if (gameOver == false)
+            if (gameOver == false && isPaused == false)
             {
                 Pause();
             }
@@ -802,10 +802,13 @@ public class GameController : MonoBehaviour
 	public IEnumerator RevertSpeed()
     {
 		// Stops if a new melee sets newSwipe, so it never competes with SlowSpeed over the time
-		// scale.
+		// scale, and holds the scale while the game is paused.
 		while (newSwipe == false && gameOver == false && Time.timeScale < 1)
 		{
-			Time.timeScale += Time.fixedDeltaTime * 1.1f;
+			if (isPaused == false)
+			{
+				Time.timeScale += Time.fixedDeltaTime * 1.1f;
+			}
 			
 			if(Time.timeScale > 1.0f)
 			{

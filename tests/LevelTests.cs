@@ -288,6 +288,20 @@ public class LevelTests : Play
         Game.Click("GameController.Resume");
         Assert.Equal(slowed, Time.timeScale);
         Press(KeyCode.Menu);
+        Press(KeyCode.Menu);
+        Game.Click("GameController.Resume");
+        Assert.Equal(slowed, Time.timeScale);
+
+        Swipe(Arrow().dx, Arrow().dy);
+        Game.Wait(0.1f);
+        Press(KeyCode.Menu);
+        Game.Wait(0.5f);
+        Assert.Equal(0, Time.timeScale);
+        Game.Click("GameController.Resume");
+        Assert.InRange(Time.timeScale, 0.1f, 0.99f);
+        Game.Wait(1);
+        Assert.Equal(1, Time.timeScale);
+        Press(KeyCode.Menu);
         Press(KeyCode.Escape);
         Assert.True(Game.Quit);
     }
