@@ -30,9 +30,19 @@ public class RevMobController : MonoBehaviour, IRevMobListener
 
 	bool sessionIsStarted = false;
 
+	static RevMobController instance;
+
     void Awake()
     {
-        // sessionIsStarted is always false in Awake, so every new instance starts a session.
+        // One controller outlives scene loads; the copy that a reloaded scene brings is destroyed.
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+
+        // sessionIsStarted is always false in Awake, so the one controller starts a session.
         if (!sessionIsStarted)
 			revmob = RevMob.Start(appIds, "RevMobController");
 		// Kept across scene loads so the ads and the session stay alive.

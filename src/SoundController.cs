@@ -5,8 +5,19 @@ public class SoundController : MonoBehaviour
     public static bool muted; //true means already muted
     public static string mutedKey = "0";
 
+    static SoundController instance;
+
     void Start()
     {
+        // One controller outlives scene loads; the copy that a reloaded scene brings is destroyed
+        // before it can replay the stored mute as a toggle.
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+
         DontDestroyOnLoad(transform.gameObject);
 
         if (PlayerPrefs.HasKey(mutedKey))

@@ -374,6 +374,11 @@ public class LevelTests : Play
     public void Ads()
     {
         Level();
+        Game.Click("GameController.MainMenu");
+        Game.Wait(0.1f);
+        Game.Click("Menu.StartGame");
+        Game.Wait(0.1f);
+        Assert.Single(Engine.Roots, o => o.name == "RevMobController");
         Player.playerDeathCount = 1;
         Game.Click("Player.DiedFromEdge");
         Game.Wait(0.6f);
@@ -413,5 +418,11 @@ public class LevelTests : Play
         Assert.False(SoundController.muted);
         Assert.Equal(1, AudioListener.volume);
         Assert.Equal(0, PlayerPrefs.GetInt("0"));
+        Game.Click("SoundController.MuteAudio");
+        Game.Click("GameController.MainMenu");
+        Game.Wait(0.1f);
+        Assert.Single(Engine.Roots, o => o.name == "SoundController");
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Equal(1, PlayerPrefs.GetInt("0"));
     }
 }
