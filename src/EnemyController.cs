@@ -142,7 +142,7 @@ public class EnemyController : MonoBehaviour
                     {
                         selectedDrop = pistolAmmoRandom;
                     }
-                    else if (random > 50 && random <= 85)
+                    else if (random >= 50 && random <= 85)
                     {
                         selectedDrop = smgAmmoRandom;
                     }
@@ -320,9 +320,9 @@ public class EnemyController : MonoBehaviour
                     bulletRigidBody.AddForce(transform.right * -500);
 
                     AudioSource.PlayClipAtPoint(pistolSounds[Random.Range(0, pistolSounds.Length)], transform.position);
+                    googleAnalytics.LogEvent("In Game", "Action", "Enemy Fired Bullet", 0L);
                 }
             }
-            googleAnalytics.LogEvent("In Game", "Action", "Enemy Fired Bullet", 0L);
 
             yield return new WaitForSeconds(1.5f);
         }
@@ -532,7 +532,7 @@ public class EnemyController : MonoBehaviour
             animator.SetTrigger("hurt");
         }
 
-        healthSprite.color = Color.Lerp(Color.green, Color.red, health / startingHealth);
+        healthSprite.color = Color.Lerp(Color.green, Color.red, 1 - (health * 1.0f) / (startingHealth * 1.0f));
 
         if (health > 0)
         {
