@@ -292,7 +292,8 @@ public class LevelTests : Play
         Game.Click("GameController.Resume");
         Assert.Equal(slowed, Time.timeScale);
 
-        Swipe(Arrow().dx, Arrow().dy);
+        (float dx, float dy) = Arrow();
+        Swipe(dx, dy);
         Game.Wait(0.1f);
         Press(KeyCode.Menu);
         Game.Wait(0.5f);

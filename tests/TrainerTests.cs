@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,7 @@ public class TrainerTests : Play
         (dx, dy) = Asked();
         SecondFingerSwipe(-dx, -dy);
         Assert.Equal("FAIL", Game.Text("text"));
+        Assert.Equal(3, Game.Log.Count(line => line == "Swipe"));
         Game.Wait(5);
         Assert.Equal("FAIL!!!", Game.Text("text"));
     }
