@@ -638,14 +638,17 @@ public class GameController : MonoBehaviour
     public IEnumerator SlowSpeed()
 	{
 		// Steps down once per frame and ends when the scale reaches 0.1, newSwipe is cleared or
-		// the game ends. StartSwipe runs in every case.
-		while (newSwipe == true && gameOver == false && Time.timeScale > 0.1f)
+		// the game ends; while the game is paused it waits. StartSwipe runs in every case.
+		while (newSwipe == true && gameOver == false && (isPaused == true || Time.timeScale > 0.1f))
 		{
-			Time.timeScale -= Time.fixedDeltaTime * 1.1f;
-			
-			if(Time.timeScale < 0.1f)
+			if (isPaused == false)
 			{
-				Time.timeScale = 0.1f;
+				Time.timeScale -= Time.fixedDeltaTime * 1.1f;
+
+				if(Time.timeScale < 0.1f)
+				{
+					Time.timeScale = 0.1f;
+				}
 			}
 			
 			yield return null;

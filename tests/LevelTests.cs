@@ -293,6 +293,7 @@ public class LevelTests : Play
         Assert.Equal(slowed, Time.timeScale);
 
         (float dx, float dy) = Arrow();
+        Assert.Equal(0.1f, Time.timeScale, 3);
         Swipe(dx, dy);
         Game.Wait(0.1f);
         Press(KeyCode.Menu);
