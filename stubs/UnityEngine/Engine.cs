@@ -36,8 +36,6 @@ namespace UnityEngine
         /// <summary>Clears the world (objects, clock, input, sign-in, volume) and loads the scene.</summary>
         public static void Start(string scene)
         {
-            foreach (GameObject gone in roots) MarkDestroyed(gone);
-            roots.Clear();
             kept.Clear();
             destroys.Clear();
             later.Clear();
