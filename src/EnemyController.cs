@@ -315,7 +315,7 @@ public class EnemyController : MonoBehaviour
                     Rigidbody2D bulletRigidBody;
                     // The bullet spawns 2 units ahead of the cop on the left and is pushed
                     // leftward.
-                    newBullet = Instantiate(enemyBullet, new Vector3(transform.position.x - 2f, transform.position.y, transform.position.z), transform.rotation) as Transform;
+                    newBullet = Instantiate(enemyBullet, new Vector3(transform.position.x - 2f, transform.position.y, transform.position.z), transform.rotation);
                     bulletRigidBody = newBullet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
                     bulletRigidBody.AddForce(transform.right * -500);
 
@@ -579,7 +579,7 @@ public class EnemyController : MonoBehaviour
         if (hasDrop)
         {
             Transform droppedPickup;
-            droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation) as Transform;
+            droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
             // The drop is parented to the corpse so it scrolls along with it.
             droppedPickup.transform.SetParent(gameObject.transform);
         }
@@ -626,7 +626,7 @@ public class EnemyController : MonoBehaviour
         if (hasDrop)
         {
             Transform droppedPickup;
-            droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation) as Transform;
+            droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
             droppedPickup.transform.SetParent(gameObject.transform);
         }
 
@@ -648,7 +648,7 @@ public class EnemyController : MonoBehaviour
 
         Transform childExplosion;
         // The explosion is placed at z -10 so it draws in front of everything nearby.
-        childExplosion = Instantiate(explosion, new Vector3(transform.position.x, transform.position.y, -10f), transform.rotation) as Transform;
+        childExplosion = Instantiate(explosion, new Vector3(transform.position.x, transform.position.y, -10f), transform.rotation);
         childExplosion.transform.SetParent(gameObject.transform);
 
         mainCollider.enabled = false;

@@ -594,7 +594,7 @@ public class Player : MonoBehaviour
             pistolText.text = "" + pistolAmmo;
 
             // The bullet spawns at the hand offset and is pushed along the player's facing.
-            Transform firedBullet = Instantiate(bulletPistol, new Vector3(transform.position.x + 0.2f, transform.position.y + 0.38f, transform.position.z - 0.2f), transform.rotation) as Transform;
+            Transform firedBullet = Instantiate(bulletPistol, new Vector3(transform.position.x + 0.2f, transform.position.y + 0.38f, transform.position.z - 0.2f), transform.rotation);
             Rigidbody2D firedBulletRB = firedBullet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
             firedBulletRB.AddForce(transform.right * 1000);
 
@@ -652,7 +652,7 @@ public class Player : MonoBehaviour
 
             // Each bullet gets its own random spread within plus or minus 15 degrees around Z, and
             // is pushed along its own right axis.
-            Transform firedBullet = Instantiate(bulletSMG, new Vector3(transform.position.x + 0.2f, transform.position.y + 0.38f, transform.position.z - 0.2f), Quaternion.AngleAxis(Random.Range(-15f, 15f), Vector3.forward)) as Transform;
+            Transform firedBullet = Instantiate(bulletSMG, new Vector3(transform.position.x + 0.2f, transform.position.y + 0.38f, transform.position.z - 0.2f), Quaternion.AngleAxis(Random.Range(-15f, 15f), Vector3.forward));
             Rigidbody2D firedBulletRB = firedBullet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
             firedBulletRB.AddForce(firedBullet.transform.right * 1000);
 
