@@ -126,17 +126,15 @@ public class EnemyController : MonoBehaviour
             
             if (!isCop && !isFireman && !isRunner && !isSwat)
             {
-                int chance;
                 // The result is 0, 1 or 2, so an ordinary enemy carries a drop one time in three.
-                chance = Random.Range(0, 3);
+                int chance = Random.Range(0, 3);
 
                 if (chance == 0)
                 {
                     hasDrop = true;
-                    int random;
                     // The range is 0 to 100 inclusive. Low rolls give pistol ammo, the middle band
                     // SMG ammo and the top band shotgun ammo.
-                    random = Random.Range(0, 101);
+                    int random = Random.Range(0, 101);
 
                     if (random < 50)
                     {
@@ -237,17 +235,13 @@ public class EnemyController : MonoBehaviour
 
         if (isObject)
         {
-            Vector3 temp;
             // Depth follows height, so sprites lower on screen draw in front. Enemies sit 0.6
             // nearer than props at the same height.
-            temp = new Vector3(transform.position.x, transform.position.y, transform.position.y);
-            transform.position = temp;
+            transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y);
         }
         else
         {
-            Vector3 temp;
-            temp = new Vector3(transform.position.x, transform.position.y, transform.position.y - 0.6f);
-            transform.position = temp;
+            transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.y - 0.6f);
         }
 
         // Only explosive props blow up from here. Their health falls in OnTriggerEnter2D, and dead
@@ -311,12 +305,10 @@ public class EnemyController : MonoBehaviour
             {
                 if (gameObject.transform.position.x > 0)
                 {
-                    Transform newBullet;
-                    Rigidbody2D bulletRigidBody;
                     // The bullet spawns 2 units ahead of the cop on the left and is pushed
                     // leftward.
-                    newBullet = Instantiate(enemyBullet, new Vector3(transform.position.x - 2f, transform.position.y, transform.position.z), transform.rotation);
-                    bulletRigidBody = newBullet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
+                    Transform newBullet = Instantiate(enemyBullet, new Vector3(transform.position.x - 2f, transform.position.y, transform.position.z), transform.rotation);
+                    Rigidbody2D bulletRigidBody = newBullet.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D;
                     bulletRigidBody.AddForce(transform.right * -500);
 
                     AudioSource.PlayClipAtPoint(pistolSounds[Random.Range(0, pistolSounds.Length)], transform.position);
@@ -578,8 +570,7 @@ public class EnemyController : MonoBehaviour
         
         if (hasDrop)
         {
-            Transform droppedPickup;
-            droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+            Transform droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
             // The drop is parented to the corpse so it scrolls along with it.
             droppedPickup.transform.SetParent(gameObject.transform);
         }
@@ -625,8 +616,7 @@ public class EnemyController : MonoBehaviour
 
         if (hasDrop)
         {
-            Transform droppedPickup;
-            droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+            Transform droppedPickup = Instantiate(selectedDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
             droppedPickup.transform.SetParent(gameObject.transform);
         }
 
@@ -646,9 +636,8 @@ public class EnemyController : MonoBehaviour
             transform.GetChild(i).gameObject.SetActive(false);
         }
 
-        Transform childExplosion;
         // The explosion is placed at z -10 so it draws in front of everything nearby.
-        childExplosion = Instantiate(explosion, new Vector3(transform.position.x, transform.position.y, -10f), transform.rotation);
+        Transform childExplosion = Instantiate(explosion, new Vector3(transform.position.x, transform.position.y, -10f), transform.rotation);
         childExplosion.transform.SetParent(gameObject.transform);
 
         mainCollider.enabled = false;
