@@ -884,7 +884,7 @@ public class GameController : MonoBehaviour
         // kill worth 10 inside the window adds 30. After a lapse the count restarts at 1 and only
         // the base value is added.
         comboCount += 1;
-        comboText.text = comboCount + "x\nCOMBO"; ;
+        comboText.text = comboCount + "x\nCOMBO";
 		
 		if (comboActive == true)
 		{

@@ -102,7 +102,7 @@ public class GameManager : MonoBehaviour
             #endregion
         }
 
-        if ((horizontal != 0 || vertical != 0))
+        if (horizontal != 0 || vertical != 0)
         {
             print("Swipe");
             print("Horizontal " + horizontal);

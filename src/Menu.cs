@@ -1,7 +1,6 @@
 using UnityEngine;
 using GooglePlayGames;
 using UnityEngine.SocialPlatforms;
-using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 

@@ -36,7 +36,7 @@ public class TouchControl : MonoBehaviour
                 {
                     // This object needs its own Camera component; its near clip plane is the depth
                     // used for the conversion.
-                    p = Camera.main.ScreenToWorldPoint(new Vector3(position.x, position.y, GetComponent<Camera>().nearClipPlane)); ;
+                    p = Camera.main.ScreenToWorldPoint(new Vector3(position.x, position.y, GetComponent<Camera>().nearClipPlane));
 
                     xMovement = true;
                     yMovement = true;
