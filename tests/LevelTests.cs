@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level's jobs, each reached the way a player reaches it.</summary>
+/// <summary>What the level does, each reached the way a player reaches it.</summary>
 public class LevelTests : Play
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The title menu's jobs.</summary>
+/// <summary>What the title menu does.</summary>
 public class MenuTests : Play
 {
     static bool Interactable(string button) => Game.Find<Button>(button).interactable;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches the level's jobs rest on.</summary>
+/// <summary>The rules and branches the level rests on.</summary>
 public class RuleTests : Play
 {
     [Fact]
